@@ -4,6 +4,7 @@ using Radio_iOS.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -11,6 +12,63 @@ namespace Radio_iOS.Views
 {
     public partial class StreamPage : ContentPage
     {
+        private List<List<RadioShowInfo>> radioShowsInfo = new List<List<RadioShowInfo>>();
+        private bool IsConnectedToServer = false;
+        private bool isPaused = false;
+        private bool isMainPaused = false;
+        // -1 until a station is chosen, so the first tap on any station loads and plays it.
+        private int currentStationIndex = -1;
+
+        public StreamPage()
+        {
+            InitializeComponent();
+            // The audio reports here once the station's sound has started.
+            MessagingCenter.Subscribe<string>(this, "Streaming Started", sender =>
+            {
+                SHowPlayButtons();
+                btnMainPause.Source = "mutelogo4.png";
+                lblDescriptionTitle.Text = "Now Playing : " + this.radioShowsInfo[currentStationIndex][0].Description;
+            });
+            GetRadioShows(-1);
+        }
+
+        /// <summary>
+        /// Loads every station's show list, then plays the station at radioIndex, or none when it
+        /// is -1.
+        /// </summary>
+        private async void GetRadioShows(int radioIndex)
+        {
+            try
+            {
+                HttpRequestMessage eventRequest = new HttpRequestMessage();
+                eventRequest.RequestUri = new Uri("http://radio-api.example/api/RadioShowsInfo");
+                eventRequest.Method = HttpMethod.Get;
+                eventRequest.Headers.Add("Accpet", "application/json");
+
+                HttpClient eventretrievergClient = new HttpClient();
+                HttpResponseMessage eventretrieverResponse = await eventretrievergClient.SendAsync(eventRequest);
+
+                string eventjson = await eventretrieverResponse.Content.ReadAsStringAsync();
+                this.radioShowsInfo = JsonConvert.DeserializeObject<List<List<RadioShowInfo>>>(eventjson);
+                IsConnectedToServer = true;
+                if (radioIndex >= 0)
+                {
+                    PlayRadioStation(radioIndex);
+                }
+            }
+            catch (Exception es)
+            {
+                await DisplayAlert("Can not connect to server", "Unable to connect to server please check your internet connection and try again " + es.Message, "OK");
+                IsConnectedToServer = false;
+                IsBusy = false;
+            }
+        }
+
+        private void imgPlayPause_Clicked(object sender, EventArgs e)
+        {
+            PlayPause((ImageButton)sender);
+        }
+
         /// <summary>
         /// Toggles a station button: pauses the stream if it shows pause, otherwise starts or
         /// resumes that station. Taps are ignored until IsConnectedToServer is true.
@@ -229,7 +287,7 @@ namespace Radio_iOS.Views
         }
         private void imgGenre_Clicked(object sender, EventArgs e)
         {
-            Navigation.PushAsync(new GenrePage("test"));
+            Navigation.PushAsync(new GenrePage());
         }
         /// <summary>
         /// Starts streaming the show list at radioIndex. The index must be within radioShowsInfo
