@@ -40,6 +40,7 @@ namespace Radio_iOS.Views
         {
             try
             {
+                IsBusy = true;
                 HttpRequestMessage eventRequest = new HttpRequestMessage();
                 eventRequest.RequestUri = new Uri("http://radio-api.example/api/RadioShowsInfo");
                 eventRequest.Method = HttpMethod.Get;
@@ -51,6 +52,7 @@ namespace Radio_iOS.Views
                 string eventjson = await eventretrieverResponse.Content.ReadAsStringAsync();
                 this.radioShowsInfo = JsonConvert.DeserializeObject<List<List<RadioShowInfo>>>(eventjson);
                 IsConnectedToServer = true;
+                IsBusy = false;
                 if (radioIndex >= 0)
                 {
                     PlayRadioStation(radioIndex);

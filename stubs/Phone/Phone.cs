@@ -5,6 +5,7 @@ using Radio_iOS.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Xamarin.Forms;
@@ -21,7 +22,7 @@ namespace Phone
         public App App { get; private set; }
 
         /// <summary>
-        /// Every alert the app has shown, as "title: message".
+        /// Every alert the running app has shown, as "title: message".
         /// </summary>
         public static IReadOnlyList<string> Alerts
         {
@@ -69,8 +70,15 @@ namespace Phone
                     Device.SetIdiom(TargetIdiom.Phone);
                     DependencyService.RegisterSingleton<ISystemResourcesProvider>(services);
                     DependencyService.RegisterSingleton<IStreamingBackgroundService>(Audio);
-                    MessagingCenter.Subscribe<Page, AlertArguments>(alerts, Page.AlertSignalName, ShowAlert);
                     platformReady = true;
+                }
+                // A new app starts in a new process on a phone: no subscriptions of an earlier app
+                // of this process may hear its messages.
+                typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                MessagingCenter.Subscribe<Page, AlertArguments>(alerts, Page.AlertSignalName, ShowAlert);
+                lock (alerts)
+                {
+                    alerts.Clear();
                 }
                 phone.App = new App();
                 var tabs = (TabbedPage)phone.App.MainPage;

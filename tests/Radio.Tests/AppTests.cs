@@ -8,17 +8,17 @@ using Xunit;
 
 namespace Radio.Tests
 {
-    public class AppTests
+    public class AppTests : PhoneTest
     {
         [Fact]
         public void TheAppStartsOnItsFourTabs()
         {
-            var phone = global::Phone.Phone.Start();
+            StartPhone();
 
             var tabs = phone.Tabs.Children.Cast<NavigationPage>().ToList();
             Assert.Equal(new[] { typeof(StreamPage), typeof(ProgramsPage), typeof(ArchivePage), typeof(AboutPage) }, tabs.Select(t => t.RootPage.GetType()));
             Assert.Equal(new[] { "iconradio.png", "iconprograms.png", "iconarchive.png", "iconcontact.png" }, tabs.Select(t => ((FileImageSource)t.IconImageSource).File));
-            Assert.Contains("== Radio ==", phone.Screen());
+            Assert.Contains("== Radio ==", Screen);
         }
     }
 }
