@@ -42,7 +42,7 @@ namespace Radio_iOS.Views
 
         private void btnPlayGame_Clicked(object sender, EventArgs e)
         {
-
+            InitializeMovieQuiz();
         }
          
         private void imgGameMediaPlayer_Clicked(object sender, EventArgs e)
@@ -435,8 +435,8 @@ namespace Radio_iOS.Views
             }
             else
             {
-                LogoLayout.IsVisible = true;
-                GameLayout.IsVisible = false;
+                btnNext.IsVisible = false;
+                imgMainGif.IsVisible = true;
             }
         }
 

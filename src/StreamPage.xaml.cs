@@ -291,6 +291,10 @@ namespace Radio_iOS.Views
         {
             Navigation.PushAsync(new GenrePage());
         }
+        private void imgGames_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new GamesPage());
+        }
         /// <summary>
         /// Starts streaming the show list at radioIndex. The index must be within radioShowsInfo
         /// and its list must have at least one entry, or the catch shows the connection alert and

@@ -12,6 +12,8 @@ namespace Phone
 {
     public class Audio : IStreamingBackgroundService
     {
+        private int session;
+
         public List<RadioShowInfo> Shows { get; private set; }
 
         public string Clip { get; private set; }
@@ -40,9 +42,28 @@ namespace Phone
             ReportStarted("Movie Streaming Started");
         }
 
-        private static void ReportStarted(string message)
+        /// <summary>
+        /// Stops the player for a new app: what it played is forgotten and no report is left to
+        /// come.
+        /// </summary>
+        public void Reset()
         {
-            Task.Delay(500).ContinueWith(_ => Device.BeginInvokeOnMainThread(() => MessagingCenter.Send<string>("", message)));
+            session++;
+            Shows = null;
+            Clip = null;
+            IsPaused = false;
+        }
+
+        private void ReportStarted(string message)
+        {
+            int reportedSession = session;
+            Task.Delay(500).ContinueWith(_ => Device.BeginInvokeOnMainThread(() =>
+            {
+                if (reportedSession == session)
+                {
+                    MessagingCenter.Send<string>("", message);
+                }
+            }));
         }
     }
 }

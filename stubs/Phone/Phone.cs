@@ -72,8 +72,9 @@ namespace Phone
                     DependencyService.RegisterSingleton<IStreamingBackgroundService>(Audio);
                     platformReady = true;
                 }
-                // A new app starts in a new process on a phone: no subscriptions of an earlier app
-                // of this process may hear its messages.
+                // A new app starts in a new process on a phone: nothing that an earlier app of this
+                // process left playing or subscribed may reach it.
+                Audio.Reset();
                 typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
                 MessagingCenter.Subscribe<Page, AlertArguments>(alerts, Page.AlertSignalName, ShowAlert);
                 lock (alerts)

@@ -42,6 +42,7 @@ namespace RadioApi
                 DateTime now = DateTime.Now;
                 return Read<List<Station>>("stations.json").Select(station => OnAirFirst(station, now.Hour * 60 + now.Minute));
             });
+            app.MapGet("/api/MovieQuizInfo", () => Results.Text(File.ReadAllText(DataFile("moviequiz.json")), "application/json"));
             app.Start();
             return app;
         }
@@ -67,8 +68,12 @@ namespace RadioApi
 
         public static T Read<T>(string dataFile)
         {
-            string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", dataFile));
-            return JsonSerializer.Deserialize<T>(json, new JsonSerializerOptions(JsonSerializerDefaults.Web));
+            return JsonSerializer.Deserialize<T>(File.ReadAllText(DataFile(dataFile)), new JsonSerializerOptions(JsonSerializerDefaults.Web));
+        }
+
+        private static string DataFile(string name)
+        {
+            return Path.Combine(AppContext.BaseDirectory, "data", name);
         }
     }
 }
