@@ -66,6 +66,7 @@ namespace Radio_iOS.Views
             var image = new ImageButton
             {
                 StyleId = "img" + row,
+                Source = faces[row - 1].Image,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.Center
             };
@@ -81,6 +82,7 @@ namespace Radio_iOS.Views
             label = new Label
             {
                 StyleId = "lbl" + row,
+                Text = faces[row - 1].Name,
                 FontAttributes = FontAttributes.Bold,
                 FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
                 HorizontalOptions = LayoutOptions.StartAndExpand,

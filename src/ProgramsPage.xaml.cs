@@ -1,4 +1,5 @@
 using Radio_iOS.Classes;
+using Radio_iOS.Enums;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -52,8 +53,46 @@ namespace Radio_iOS.Views
 			if (!isProgramGotFromServer)
 			{
 				isProgramGotFromServer = true;
+				GetProgramInfos();
 			}
 			GenerateScheduleText();
+		}
+
+		/// <summary>
+		/// Loads the week's programs, Saturday first as in Days.
+		/// </summary>
+		private async void GetProgramInfos()
+		{
+			try
+			{
+				HttpRequestMessage programRequest = new HttpRequestMessage();
+				programRequest.RequestUri = new Uri("http://radio-api.example/api/ProgramInfo");
+				programRequest.Method = HttpMethod.Get;
+				programRequest.Headers.Add("Accpet", "application/json");
+
+				HttpClient programClient = new HttpClient();
+				HttpResponseMessage programResponse = await programClient.SendAsync(programRequest);
+
+				string programjson = await programResponse.Content.ReadAsStringAsync();
+				ProgramInfos = JsonConvert.DeserializeObject<List<ProgramInfo>>(programjson);
+			}
+			catch (Exception es)
+			{
+				await DisplayAlert("Can not connect to server", "Unable to connect to server please check your internet connection and try again " + es.Message, "OK");
+				IsBusy = false;
+			}
+		}
+
+		/// <summary>
+		/// Opens today's program; before the programs came, the tap does nothing.
+		/// </summary>
+		async void lblday_Tapped(object sender, EventArgs e)
+		{
+			if (ProgramInfos.Count > 0)
+			{
+				Days day = (Days)Enum.Parse(typeof(Days), DateTime.Now.DayOfWeek.ToString());
+				await Navigation.PushAsync(new ProgramDetailsPage(ProgramInfos[(int)day], day));
+			}
 		}
 
 

@@ -43,6 +43,7 @@ namespace RadioApi
                 return Read<List<Station>>("stations.json").Select(station => OnAirFirst(station, now.Hour * 60 + now.Minute));
             });
             app.MapGet("/api/MovieQuizInfo", () => Results.Text(File.ReadAllText(DataFile("moviequiz.json")), "application/json"));
+            app.MapGet("/api/ProgramInfo", () => Results.Text(File.ReadAllText(DataFile("programs.json")), "application/json"));
             app.Start();
             return app;
         }
