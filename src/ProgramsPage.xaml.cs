@@ -68,7 +68,7 @@ namespace Radio_iOS.Views
 				HttpRequestMessage programRequest = new HttpRequestMessage();
 				programRequest.RequestUri = new Uri("http://radio-api.example/api/ProgramInfo");
 				programRequest.Method = HttpMethod.Get;
-				programRequest.Headers.Add("Accpet", "application/json");
+				programRequest.Headers.Add("Accept", "application/json");
 
 				HttpClient programClient = new HttpClient();
 				HttpResponseMessage programResponse = await programClient.SendAsync(programRequest);

@@ -44,7 +44,7 @@ namespace Radio_iOS.Views
                 HttpRequestMessage eventRequest = new HttpRequestMessage();
                 eventRequest.RequestUri = new Uri("http://radio-api.example/api/RadioShowsInfo");
                 eventRequest.Method = HttpMethod.Get;
-                eventRequest.Headers.Add("Accpet", "application/json");
+                eventRequest.Headers.Add("Accept", "application/json");
 
                 HttpClient eventretrievergClient = new HttpClient();
                 HttpResponseMessage eventretrieverResponse = await eventretrievergClient.SendAsync(eventRequest);
