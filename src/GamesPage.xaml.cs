@@ -437,6 +437,7 @@ namespace Radio_iOS.Views
             {
                 btnNext.IsVisible = false;
                 imgMainGif.IsVisible = true;
+                StatusLayout.IsVisible = false;
             }
         }
 

@@ -27,6 +27,7 @@ namespace Radio_iOS.Views
             {
                 SHowPlayButtons();
                 btnMainPause.Source = "mutelogo4.png";
+                imgStatus.Source = "equalizer.gif";
                 lblDescriptionTitle.Text = "Now Playing : " + this.radioShowsInfo[currentStationIndex][0].Description;
             });
             GetRadioShows(-1);

@@ -88,6 +88,7 @@ namespace Radio.Tests
             Assert.Contains("[label lblLevel] CONGTAS YOU WON", Screen);
             Assert.Contains("[image imgMainGif] File: thankyou.gif", Screen);
             Assert.DoesNotContain("[button btn", Screen);
+            Assert.DoesNotContain("btnImdb", Screen);
         }
 
         [Fact]

@@ -42,6 +42,7 @@ namespace Radio.Tests
 
             Assert.Equal(10, Screen.Split('\n').Count(line => line.StartsWith("[imagebutton imgPlayPause")));
             Assert.Equal("File: mutelogo4.png", Image("btnMainPause"));
+            Assert.Contains("[image imgStatus] File: equalizer.gif", Screen);
             Assert.Equal("File: pauselogo.png", Image("imgPlayPause3"));
             Assert.Equal("Classical Hall", Audio.Shows[0].StationName);
             Assert.Equal(6, Audio.Shows.Count);
