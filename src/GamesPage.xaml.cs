@@ -29,7 +29,7 @@ namespace Radio_iOS.Views
             this.BindingContext = this;
             this.IsBusy = false;
 
-            MessagingCenter.Subscribe<string>("", "Movie Streaming Started", senderx =>
+            MessagingCenter.Subscribe<string>(this, "Movie Streaming Started", senderx =>
             {
                 GameDetailLayout.IsVisible = true;
             });
@@ -105,9 +105,9 @@ namespace Radio_iOS.Views
                 HttpRequestMessage request = new HttpRequestMessage();
                 request.RequestUri = new Uri("http://radio.example/api/MovieQuizInfo");
                 request.Method = HttpMethod.Get;
-                request.Headers.Add("Accpet", "application/json");
-                var httpclient = new HttpClient();
-                HttpResponseMessage response = await httpclient.SendAsync(request);
+                request.Headers.Add("Accept", "application/json");
+                using var httpclient = new HttpClient();
+                using HttpResponseMessage response = await httpclient.SendAsync(request);
                 var re = response.Content;
                 var jsondata = await re.ReadAsStringAsync();
                 MovieQuizInfos = Newtonsoft.Json.JsonConvert.DeserializeObject<List<MovieQuizInfo>>(jsondata);
@@ -307,13 +307,33 @@ namespace Radio_iOS.Views
             if ( CurrentLevel == 26 )
             {
                 imgMainGif.Source = "thankyou.gif";
-                lblLevel.Text = "CONGTAS YOU WON !!! Send This Code to Admin to Claim Your Prize XWTTXQTRPTC";
+                ShowPrizeCode();
                 btn1.IsVisible = false;
                 btn2.IsVisible = false;
                 btn3.IsVisible = false;
                 btn4.IsVisible = false;
                 btn5.IsVisible = false;
                 btn6.IsVisible = false;
+            }
+        }
+
+        /// <summary>
+        /// The prize code stays on the server, which hands it out for the won game.
+        /// </summary>
+        private async void ShowPrizeCode()
+        {
+            try
+            {
+                HttpRequestMessage request = new HttpRequestMessage();
+                request.RequestUri = new Uri("http://radio.example/api/MovieQuizPrizeCode");
+                request.Method = HttpMethod.Get;
+                using HttpClient httpclient = new HttpClient();
+                using HttpResponseMessage response = await httpclient.SendAsync(request);
+                lblLevel.Text = "CONGTAS YOU WON !!! Send This Code to Admin to Claim Your Prize " + await response.Content.ReadAsStringAsync();
+            }
+            catch (Exception EX)
+            {
+                await DisplayAlert("Can not connect to server", "Unable to connect to server please check your internet connection and try again " + EX.Message, "OK");
             }
         }
 

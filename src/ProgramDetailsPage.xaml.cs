@@ -158,7 +158,7 @@ namespace Radio_iOS.Views
             djSpan.Text = "\n" + programInfo.DjName + " ";
             djSpan.ForegroundColor = Color.FromHex("1896af");
             djSpan.FontAttributes = FontAttributes.Bold;
-            djSpan.FontAttributes = FontAttributes.Italic;
+            djSpan.FontAttributes |= FontAttributes.Italic;
             djSpan.FontSize = djSpan.FontSize + 4;
             if (Device.RuntimePlatform == "Android")
             {

@@ -34,10 +34,10 @@ namespace Radio_iOS.Views
                 HttpRequestMessage eventRequest = new HttpRequestMessage();
                 eventRequest.RequestUri = new Uri("http://radio-api.example/api/RadioShowsInfo");
                 eventRequest.Method = HttpMethod.Get;
-                eventRequest.Headers.Add("Accpet", "application/json");
+                eventRequest.Headers.Add("Accept", "application/json");
 
-                HttpClient eventretrievergClient = new HttpClient();
-                HttpResponseMessage eventretrieverResponse = await eventretrievergClient.SendAsync(eventRequest);
+                using HttpClient eventretrievergClient = new HttpClient();
+                using HttpResponseMessage eventretrieverResponse = await eventretrievergClient.SendAsync(eventRequest);
 
                 string eventjson = await eventretrieverResponse.Content.ReadAsStringAsync();
                 RadioShowsInfo = JsonConvert.DeserializeObject<List<List<RadioShowInfo>>>(eventjson);
@@ -70,8 +70,8 @@ namespace Radio_iOS.Views
 				programRequest.Method = HttpMethod.Get;
 				programRequest.Headers.Add("Accept", "application/json");
 
-				HttpClient programClient = new HttpClient();
-				HttpResponseMessage programResponse = await programClient.SendAsync(programRequest);
+				using HttpClient programClient = new HttpClient();
+				using HttpResponseMessage programResponse = await programClient.SendAsync(programRequest);
 
 				string programjson = await programResponse.Content.ReadAsStringAsync();
 				ProgramInfos = JsonConvert.DeserializeObject<List<ProgramInfo>>(programjson);

@@ -47,8 +47,8 @@ namespace Radio_iOS.Views
                 eventRequest.Method = HttpMethod.Get;
                 eventRequest.Headers.Add("Accept", "application/json");
 
-                HttpClient eventretrievergClient = new HttpClient();
-                HttpResponseMessage eventretrieverResponse = await eventretrievergClient.SendAsync(eventRequest);
+                using HttpClient eventretrievergClient = new HttpClient();
+                using HttpResponseMessage eventretrieverResponse = await eventretrievergClient.SendAsync(eventRequest);
 
                 string eventjson = await eventretrieverResponse.Content.ReadAsStringAsync();
                 this.radioShowsInfo = JsonConvert.DeserializeObject<List<List<RadioShowInfo>>>(eventjson);

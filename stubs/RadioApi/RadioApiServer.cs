@@ -44,6 +44,7 @@ namespace RadioApi
             });
             app.MapGet("/api/MovieQuizInfo", () => Results.Text(File.ReadAllText(DataFile("moviequiz.json")), "application/json"));
             app.MapGet("/api/ProgramInfo", () => Results.Text(File.ReadAllText(DataFile("programs.json")), "application/json"));
+            app.MapGet("/api/MovieQuizPrizeCode", () => Results.Text(File.ReadAllText(DataFile("moviequizprizecode.txt")).Trim()));
             app.Start();
             return app;
         }

@@ -1,6 +1,10 @@
+using Radio_iOS;
 using Radio_iOS.Classes;
 using RadioApi;
+using System;
+using System.IO;
 using System.Linq;
+using System.Text;
 using Xamarin.Forms;
 using Xunit;
 using static Phone.Phone;
@@ -84,7 +88,10 @@ namespace Radio.Tests
                 phone.Tap("btnNext");
             }
 
-            Assert.StartsWith("CONGTAS YOU WON !!! Send This Code to Admin", Level);
+            phone.WaitUntil(() => Level.StartsWith("CONGTAS YOU WON !!! Send This Code to Admin"));
+            string code = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "moviequizprizecode.txt")).Trim();
+            Assert.EndsWith(" " + code, Level);
+            Assert.True(File.ReadAllBytes(typeof(App).Assembly.Location).AsSpan().IndexOf(Encoding.Unicode.GetBytes(code)) < 0, "the app holds the prize code");
             Assert.Contains("[label lblLevel] CONGTAS YOU WON", Screen);
             Assert.Contains("[image imgMainGif] File: thankyou.gif", Screen);
             Assert.DoesNotContain("[button btn", Screen);
