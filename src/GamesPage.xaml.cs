@@ -108,8 +108,7 @@ namespace Radio_iOS.Views
                 request.Headers.Add("Accept", "application/json");
                 using var httpclient = new HttpClient();
                 using HttpResponseMessage response = await httpclient.SendAsync(request);
-                var re = response.Content;
-                var jsondata = await re.ReadAsStringAsync();
+                var jsondata = await response.Content.ReadAsStringAsync();
                 MovieQuizInfos = Newtonsoft.Json.JsonConvert.DeserializeObject<List<MovieQuizInfo>>(jsondata);
                 ShuffleQuestions();
                 LetsPlay();
@@ -341,7 +340,7 @@ namespace Radio_iOS.Views
         {
             if (btn6.Text == Movies25[CurrentLevel-1].Title)
             {
-                CorrecttlyAnswered();
+                CorrectlyAnswered();
             }
             else
             {
@@ -352,7 +351,7 @@ namespace Radio_iOS.Views
         {
             if (btn5.Text == Movies25[CurrentLevel-1].Title)
             {
-                CorrecttlyAnswered();
+                CorrectlyAnswered();
             }
             else
             {
@@ -363,7 +362,7 @@ namespace Radio_iOS.Views
         {
             if (btn4.Text == Movies25[CurrentLevel - 1].Title)
             {
-                CorrecttlyAnswered();
+                CorrectlyAnswered();
             }
             else
             {
@@ -374,7 +373,7 @@ namespace Radio_iOS.Views
         {
             if (btn3.Text == Movies25[CurrentLevel - 1].Title)
             {
-                CorrecttlyAnswered();
+                CorrectlyAnswered();
             }
             else
             {
@@ -385,7 +384,7 @@ namespace Radio_iOS.Views
         {
             if (btn2.Text == Movies25[CurrentLevel - 1].Title)
             {
-                CorrecttlyAnswered();
+                CorrectlyAnswered();
             }
             else
             {
@@ -400,14 +399,14 @@ namespace Radio_iOS.Views
             }
             else if (btn1.Text == Movies25[CurrentLevel - 1].Title)
             {
-                CorrecttlyAnswered();
+                CorrectlyAnswered();
             }
             else
             {
                 WrongAnswer();
             }
         }
-        private void CorrecttlyAnswered()
+        private void CorrectlyAnswered()
         {
             lblLevel.Text = "CORRECT";
             lblLevel.TextColor = Color.Green;
