@@ -31,16 +31,16 @@ namespace Radio_iOS.Views
         {
             try
             {
-                HttpRequestMessage eventRequest = new HttpRequestMessage();
-                eventRequest.RequestUri = new Uri("http://radio-api.example/api/RadioShowsInfo");
-                eventRequest.Method = HttpMethod.Get;
-                eventRequest.Headers.Add("Accept", "application/json");
+                HttpRequestMessage showsRequest = new HttpRequestMessage();
+                showsRequest.RequestUri = new Uri("http://radio-api.example/api/RadioShowsInfo");
+                showsRequest.Method = HttpMethod.Get;
+                showsRequest.Headers.Add("Accept", "application/json");
 
-                using HttpClient eventretrievergClient = new HttpClient();
-                using HttpResponseMessage eventretrieverResponse = await eventretrievergClient.SendAsync(eventRequest);
+                using HttpClient showsClient = new HttpClient();
+                using HttpResponseMessage showsResponse = await showsClient.SendAsync(showsRequest);
 
-                string eventjson = await eventretrieverResponse.Content.ReadAsStringAsync();
-                RadioShowsInfo = JsonConvert.DeserializeObject<List<List<RadioShowInfo>>>(eventjson);
+                string showsjson = await showsResponse.Content.ReadAsStringAsync();
+                RadioShowsInfo = JsonConvert.DeserializeObject<List<List<RadioShowInfo>>>(showsjson);
             }
             catch (Exception es)
             {
