@@ -25,7 +25,7 @@ namespace Radio_iOS.Views
             // The audio reports here once the station's sound has started.
             MessagingCenter.Subscribe<string>(this, "Streaming Started", sender =>
             {
-                SHowPlayButtons();
+                ShowPlayButtons();
                 btnMainPause.Source = "mutelogo4.png";
                 imgStatus.Source = "equalizer.gif";
                 lblDescriptionTitle.Text = "Now Playing : " + this.radioShowsInfo[currentStationIndex][0].Description;
@@ -343,7 +343,7 @@ namespace Radio_iOS.Views
         }
 
         /// <summary>
-        /// Hides all ten station buttons; SHowPlayButtons restores them. Adding a station means
+        /// Hides all ten station buttons; ShowPlayButtons restores them. Adding a station means
         /// adding its button to both methods and to PlayPause.
         /// </summary>
         private void HidePlayButtons()
@@ -360,7 +360,7 @@ namespace Radio_iOS.Views
             imgPlayPause9.IsVisible = false;
  
         }
-        private void SHowPlayButtons()
+        private void ShowPlayButtons()
         {
             imgPlayPause0.IsVisible = true;
             imgPlayPause1.IsVisible = true;
