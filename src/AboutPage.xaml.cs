@@ -18,15 +18,15 @@ namespace Radio_iOS.Views
             IsBusy = false;
             // AspectFill fills the logo area and crops whatever overflows.
             imgLogo.Aspect = Aspect.AspectFill;
-            List<string> gifsImages = new List<string>();
+            List<string> sponsorImages = new List<string>();
             // Builds five sponsor URLs, numbered 0.jpg through 4.jpg.
-            for (var i = 0; i < (5); i++)
+            for (var i = 0; i < 5; i++)
             {
                 string uri = "http://radio-station.example/images/sponsor/" + i + ".jpg";
-                gifsImages.Add(uri);
+                sponsorImages.Add(uri);
             }
             // Each URL string becomes one carousel item, bound through the template's {Binding .}.
-            this.MainCarouselView.ItemsSource = gifsImages;
+            this.MainCarouselView.ItemsSource = sponsorImages;
         }
 
         async void btnInstagram_Clicked(object sender, EventArgs e)
