@@ -16,12 +16,12 @@ namespace Radio_iOS.Views
         private Label lbl1, lbl2, lbl3, lbl4, lbl5, lbl6, lbl7, lbl8, lbl9, lbl10, lbl11, lbl12;
         private Label lbl13, lbl14, lbl15, lbl16, lbl17, lbl18, lbl19, lbl20, lbl21, lbl22, lbl23, lbl24;
 
-        private List<Genre> faces = null;
+        private List<Genre> genres = null;
         public GenrePage()
         {
             // The genre list is read before the controls are built, so it is already set when any
             // row exists.
-            faces = GenreDb.ReadAll();
+            genres = GenreDb.ReadAll();
             InitializeComponent();
         }
 
@@ -66,7 +66,7 @@ namespace Radio_iOS.Views
             var image = new ImageButton
             {
                 StyleId = "img" + row,
-                Source = faces[row - 1].Image,
+                Source = genres[row - 1].Image,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HorizontalOptions = LayoutOptions.Center
             };
@@ -82,7 +82,7 @@ namespace Radio_iOS.Views
             label = new Label
             {
                 StyleId = "lbl" + row,
-                Text = faces[row - 1].Name,
+                Text = genres[row - 1].Name,
                 FontAttributes = FontAttributes.Bold,
                 FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
                 HorizontalOptions = LayoutOptions.StartAndExpand,
